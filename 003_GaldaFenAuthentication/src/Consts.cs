@@ -1,0 +1,10 @@
+namespace GaldaFen.Authentication
+{
+    public class Consts
+    {
+        public class SessionKeys
+        {
+            public const string UserPermissions = "UserPermissionKey";
+        }
+    }
+}

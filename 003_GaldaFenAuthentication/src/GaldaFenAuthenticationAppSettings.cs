@@ -1,0 +1,12 @@
+using ApacKernel;
+
+namespace GaldaFen.Authentication
+{
+    public static class GaldaFenAuthenticationAppSettings
+    {
+        public static string LoginServiceUrl(this AppSettings settings)
+        {
+            return settings.GetStringSetting("LoginServiceUrl");
+        }
+    }
+}

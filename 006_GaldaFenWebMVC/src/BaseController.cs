@@ -1,0 +1,59 @@
+using DraririxKernel.Extensions;
+using DraririxKernel.Service;
+using DraririxKernel.Web.MVC;
+using DraririxKernel.Web.Session;
+using GaldaFen.Authentication;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Security;
+
+namespace GaldaFen.Web.MVC
+{
+    /// <summary>
+    /// Every action requires a signed-in user unless a derived controller or action opts out with
+    /// AllowAnonymous.
+    /// </summary>
+    [Authorize]
+    public class BaseController : Controller
+    {
+        
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            var ticket = HttpContext.Current.Request.Cookies[FormsAuthentication.FormsCookieName];
+
+            if (ticket != null)
+            {
+                var oldTicket = FormsAuthentication.Decrypt(ticket.Value);
+                if (oldTicket != null)
+                {
+                    // A ticket without user data falls back to its Name, so Username is set
+                    // whenever a ticket decrypts.
+                    if (!string.IsNullOrEmpty(oldTicket.UserData))
+                    {
+                        UserLoginData userLoginData = oldTicket.UserData.DeserializeFromJson<UserLoginData>();
+                        // An empty Fullname falls back to the login name.
+                        ViewBag.Username = string.IsNullOrEmpty(userLoginData.Fullname) ? 
+                                            userLoginData.Login : userLoginData.Fullname;
+                    }
+                    else
+                    {
+                        ViewBag.Username = oldTicket.Name;
+                    }
+                    
+                }
+            }
+
+            base.OnActionExecuting(filterContext);
+        }
+
+        protected override PartialViewResult PartialView(string viewName, object model)
+        {
+
+            // The name is recorded on the parent action's ViewData so the page's resource helpers
+            // include this partial's stylesheets and scripts.
+            this.ControllerContext.ParentActionViewContext.ViewData.GetPartialViewList().Add(viewName);
+
+            return base.PartialView(viewName, model);
+        }
+    }
+}
