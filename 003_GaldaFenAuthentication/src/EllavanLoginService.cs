@@ -1,9 +1,9 @@
 using System;
 using System.Web;
 using System.Web.Security;
-using ApacKernel.Authentication;
-using ApacKernel.Extensions;
-using ApacKernel.Web.Cookies;
+using DraririxKernel.Authentication;
+using DraririxKernel.Extensions;
+using DraririxKernel.Web.Cookies;
 using GaldaFen.WebServices;
 
 namespace GaldaFen.Authentication

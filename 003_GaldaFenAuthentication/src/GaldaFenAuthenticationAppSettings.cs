@@ -1,4 +1,4 @@
-using ApacKernel;
+using DraririxKernel.Configuration;
 
 namespace GaldaFen.Authentication
 {

@@ -3,13 +3,13 @@ namespace GaldaFen.MeasuresService.WebService.Client
     using System;
     using System.Collections.Generic;
 
-    using CaldeDor.Dataspace;
+    using DraririxKernel.Dataspace;
 
     using GaldaFen.MeasuresService.Contracts;
     using GaldaFen.MeasuresService.Contracts.Filters;
     using GaldaFen.MeasuresService.Contracts.Models.v1;
 
-    using global::CaldeDor.Services.Clients.WebAPI;
+    using global::DraririxKernel.Services.Clients.WebAPI;
 
     /// <summary>
     /// Client for the measures web service; requests go through the HttpClient supplied by

@@ -1,5 +1,4 @@
 using DraririxKernel.Extensions;
-using DraririxKernel.Service;
 using DraririxKernel.Web.MVC;
 using DraririxKernel.Web.Session;
 using GaldaFen.Authentication;
@@ -19,7 +18,7 @@ namespace GaldaFen.Web.MVC
         
         protected override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            var ticket = HttpContext.Current.Request.Cookies[FormsAuthentication.FormsCookieName];
+            var ticket = HttpContext.Request.Cookies[FormsAuthentication.FormsCookieName];
 
             if (ticket != null)
             {

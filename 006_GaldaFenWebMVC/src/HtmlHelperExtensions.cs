@@ -1,5 +1,4 @@
 using DraririxKernel.Extensions;
-using DraririxKernel.Service;
 using DraririxKernel.Web.MVC;
 using GaldaFen.Resources;
 using System.Web;
@@ -22,7 +21,7 @@ namespace GaldaFen.Web.MVC
 
         public static HtmlString IncludeCssResources(this HtmlHelper helper, string section)
         {
-            return helper.IncludeResources(ResourceType.CSS, section);
+            return helper.IncludeResources(ResourceType.Css, section);
         }
 
         /// <summary>
@@ -40,7 +39,7 @@ namespace GaldaFen.Web.MVC
 
         public static HtmlString IncludeJSResources(this HtmlHelper helper, string section)
         {
-            return helper.IncludeResources(ResourceType.JS, section);
+            return helper.IncludeResources(ResourceType.Javascript, section);
         }
 
         public static HtmlString IncludeJS(this HtmlHelper helper, string fileName)
@@ -80,7 +79,7 @@ namespace GaldaFen.Web.MVC
         /// </summary>
         private static HtmlString HtmlString(this HtmlHelper helper, string fileName, string script, string folder)
         {
-            return helper.Raw(
+            return (HtmlString)helper.Raw(
                 script.F(WebResourcesHelper.IncludeUrl(helper, fileName, folder)));
 
         }

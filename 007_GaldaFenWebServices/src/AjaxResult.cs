@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Web.Services;
-using CaldeDor.Web.Communication;
+using DraririxKernel.Web.Communication;
 
 namespace GaldaFen.WebServices
 {

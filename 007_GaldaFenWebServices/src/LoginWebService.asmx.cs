@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
-using System.Web.UI.WebControls;
 using System.Web.Services;
-using CaldeDor.Web.Communication;
-using CaldeDor.Web.Services;
+using DraririxKernel.Web.Communication;
+using DraririxKernel.Web.Services;
 
-using CaldeDor.Authentication;
+using DraririxKernel.Authentication;
 
 using System.Web.Script.Serialization;
 using System.Web.Script.Services;

@@ -1,4 +1,4 @@
-using ApacKernel.Dataspace;
+using DraririxKernel.Dataspace;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;

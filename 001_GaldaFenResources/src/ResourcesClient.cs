@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using DraririxKernel.Services.Clients.WebAPI;
+
+namespace Galdafen.Resources.Client
+{
+    /// <summary>
+    /// Asks the resources service which files a page needs.
+    /// </summary>
+    public class ResourcesClient
+    {
+        private readonly string _url;
+
+        public ResourcesClient(string url)
+        {
+            _url = url;
+        }
+
+        /// <summary>
+        /// Posts the content info to {url}/{path}, such as ".../js/shop/Home/Index".
+        /// </summary>
+        public ResponseContentInfo GetResourcesInfo(string path, RequestContentInfo contentInfo)
+        {
+            using (var client = new HttpClient { BaseAddress = new Uri(_url.TrimEnd('/') + "/") })
+            {
+                return client.Post<ResponseContentInfo>(path, contentInfo);
+            }
+        }
+    }
+
+    public class RequestContentInfo
+    {
+        public List<string> Controls { get; set; }
+        public string Country { get; set; }
+        public bool Minimized { get; set; }
+        public string TemplateEngine { get; set; }
+        public string MasterPage { get; set; }
+        public string Section { get; set; }
+        public string Language { get; set; }
+    }
+
+    public class ResponseContentInfo
+    {
+        public List<string> Urls { get; set; }
+    }
+}
