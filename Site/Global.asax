@@ -1,0 +1,1 @@
+<%@ Application Inherits="GaldaFen.Site.MvcApplication" Language="C#" %>
