@@ -57,10 +57,10 @@ namespace GaldaFen.StandIn.Services
             var groups = model.Dimensions == null || model.Dimensions.Length == 0 ? new[] { new string[0] } : model.Dimensions;
 
             return groups.Select(dimensions => matching
-                .GroupBy(p => Bucket((DateTime)p["TS"], model.Period.Value) + "|" + string.Join("|", dimensions.Select(d => p[d])))
+                .GroupBy(p => new { Period = Bucket((DateTime)p["TS"], model.Period.Value), Values = string.Join("|", dimensions.Select(d => p[d])) })
                 .Select(g =>
                 {
-                    var point = new DataPoint { ["PERIOD"] = Bucket((DateTime)g.First()["TS"], model.Period.Value) };
+                    var point = new DataPoint { ["PERIOD"] = g.Key.Period };
                     foreach (var dimension in dimensions)
                     {
                         point[dimension] = g.First()[dimension];
