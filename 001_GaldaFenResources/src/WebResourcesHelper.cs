@@ -26,9 +26,10 @@ namespace GaldaFen.Resources
         private static readonly object sync = new object();
         /// <summary>
         /// Holds the hash per file and folder for the app's lifetime. Missing files are cached as
-        /// empty too, so a file added later gets no version query until restart.
+        /// empty too, so a file added later gets no version query until restart. Concurrent, so
+        /// requests may read it while another inserts.
         /// </summary>
-        private static readonly Dictionary<string, string> hasheCache = new Dictionary<string, string>();
+        private static readonly ConcurrentDictionary<string, string> hasheCache = new ConcurrentDictionary<string, string>();
 
         public static string IncludeUrl(HtmlHelper helper, string fileName, string folder)
         {
