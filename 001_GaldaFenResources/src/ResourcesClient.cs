@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Web;
 using DraririxKernel.Services.Clients.WebAPI;
 
 namespace Galdafen.Resources.Client
@@ -18,11 +19,13 @@ namespace Galdafen.Resources.Client
         }
 
         /// <summary>
-        /// Posts the content info to {url}/{path}, such as ".../js/shop/Home/Index".
+        /// Posts the content info to {url}/{path}, such as ".../js/shop/Home/Index". An
+        /// app-relative url, such as "~", is on the current request's site.
         /// </summary>
         public ResponseContentInfo GetResourcesInfo(string path, RequestContentInfo contentInfo)
         {
-            using (var client = new HttpClient { BaseAddress = new Uri(_url.TrimEnd('/') + "/") })
+            var url = VirtualPathUtility.IsAppRelative(_url) ? new Uri(HttpContext.Current.Request.Url, VirtualPathUtility.ToAbsolute(_url)).ToString() : _url;
+            using (var client = new HttpClient { BaseAddress = new Uri(url.TrimEnd('/') + "/") })
             {
                 return client.Post<ResponseContentInfo>(path, contentInfo);
             }

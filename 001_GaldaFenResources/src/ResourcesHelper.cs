@@ -103,11 +103,12 @@ namespace GaldaFen.Resources
             var sb = new StringBuilder();
 
             // Each returned URL is prefixed with the virtual path. With "~" and "js/a.js" this
-            // gives "~/js/a.js", emitted verbatim without resolving "~". Tags are emitted in the
-            // order the service returns them, one per line.
+            // gives "~/js/a.js", resolved against the application's root, such as "/js/a.js". Tags
+            // are emitted in the order the service returns them, one per line.
             foreach (var file in data.Urls)
             {
-                sb.AppendFormat(parameters.InsertScriptFormat, string.Format("{0}/{1}", DraririxResourcesVirtualPath, file));
+                var url = string.Format("{0}/{1}", DraririxResourcesVirtualPath, file);
+                sb.AppendFormat(parameters.InsertScriptFormat, VirtualPathUtility.IsAppRelative(url) ? VirtualPathUtility.ToAbsolute(url) : url);
                 sb.AppendLine();
             }
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Web;
 using DraririxKernel;
 using DraririxKernel.Dataspace;
 using DraririxKernel.Web.Cookies;
@@ -40,6 +42,11 @@ namespace GaldaFen.Tests
 
             var css = ResourcesHelper.ResourcesString(ResourceType.Css, "Home/Index", new string[0], null, null).ToHtmlString();
             Assert.Equal("<link rel=\"stylesheet\" href=\"" + root + "css/shop/Home/Index.min.css\" />" + Environment.NewLine, css);
+
+            // An app-relative setting, as the "~" default is, resolves against the site's root.
+            WebContext.Start();
+            HttpContext.Current = new HttpContext(new HttpRequest(string.Empty, StandIn.Url + "/", string.Empty), new HttpResponse(new StringWriter()));
+            Assert.Contains("src=\"/resources/js/shop/Home/Index.min.js\"", Scripts("DraririxResources", "~/resources"));
         }
 
         [Fact]
