@@ -49,8 +49,9 @@ namespace GaldaFen.Web.MVC
         {
 
             // The name is recorded on the parent action's ViewData so the page's resource helpers
-            // include this partial's stylesheets and scripts.
-            this.ControllerContext.ParentActionViewContext.ViewData.GetPartialViewList().Add(viewName);
+            // include this partial's stylesheets and scripts; outside a child action, such as an
+            // Ajax request, on this action's own.
+            (this.ControllerContext.ParentActionViewContext?.ViewData ?? ViewData).GetPartialViewList().Add(viewName);
 
             return base.PartialView(viewName, model);
         }

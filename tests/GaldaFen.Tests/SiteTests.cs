@@ -58,6 +58,9 @@ namespace GaldaFen.Tests
 
             Assert.Contains("src=\"" + StandIn.Url + "/resources/js/shop/Home/Index.min.js\"", scripts);
             Assert.Contains("src=\"" + StandIn.Url + "/resources/js/shop/Widget.min.js\"", scripts);
+
+            // Asked for outside a page, as an Ajax request is, the partial view is still given.
+            Assert.Equal("Widget", ((PartialViewResult)Join(new HomeController(), context).Widget()).ViewName);
         }
 
         [Fact]
