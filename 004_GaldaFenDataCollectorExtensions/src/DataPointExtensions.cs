@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DraririxKernel.Dataspace;
+using Newtonsoft.Json.Linq;
 
 namespace GaldaFen.DataCollector.Extensions
 {
@@ -56,12 +57,12 @@ namespace GaldaFen.DataCollector.Extensions
         }
 
         /// <summary>
-        /// Stores the collection itself under CAT. The getter then reaches it through
+        /// Stores the collection as a JSON array under CAT. The getter then reaches it through
         /// Convert.ToString and the quoted-list path.
         /// </summary>
         public static DataPoint Category(this DataPoint dp, IEnumerable<Guid> guids)
         {
-            dp["CAT"] = guids;
+            dp["CAT"] = JArray.FromObject(guids);
             return dp;
         }
 

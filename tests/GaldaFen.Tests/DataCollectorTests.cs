@@ -35,6 +35,7 @@ namespace GaldaFen.Tests
             Assert.Equal(Second, new DataPoint().Set("CAT", "[\"" + Second + "\",\"" + First + "\"]").Category());
             Assert.Equal(Guid.Empty, new DataPoint().Category());
             Assert.Equal(Guid.Empty, new DataPoint().Set("CAT", string.Empty).Category());
+            Assert.Equal(Second, new DataPoint().Category(new[] { Second, First }).Category());
         }
 
         [Fact]
