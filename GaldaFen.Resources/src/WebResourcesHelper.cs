@@ -29,7 +29,7 @@ namespace GaldaFen.Resources
         /// empty too, so a file added later gets no version query until restart. Concurrent, so
         /// requests may read it while another inserts.
         /// </summary>
-        private static readonly ConcurrentDictionary<string, string> hasheCache = new ConcurrentDictionary<string, string>();
+        private static readonly ConcurrentDictionary<string, string> hashCache = new ConcurrentDictionary<string, string>();
 
         public static string IncludeUrl(HtmlHelper helper, string fileName, string folder)
         {
@@ -65,18 +65,18 @@ namespace GaldaFen.Resources
 
             // Double-checked insert: the lock runs only on a miss, and the second check stops two
             // threads from both reading the file.
-            if (!hasheCache.ContainsKey(key))
+            if (!hashCache.ContainsKey(key))
             {
                 lock (sync)
                 {
-                    if (!hasheCache.ContainsKey(key))
+                    if (!hashCache.ContainsKey(key))
                     {
-                        hasheCache[key] = ReadFileHash(fileName, folder);
+                        hashCache[key] = ReadFileHash(fileName, folder);
                     }
                 }
             }
 
-            return hasheCache[key];
+            return hashCache[key];
         }
 
         private static string ReadFileHash(string fileName, string folder)

@@ -18,25 +18,25 @@ namespace GaldaFen.Web.MVC
         
         protected override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            var ticket = HttpContext.Request.Cookies[FormsAuthentication.FormsCookieName];
+            var authCookie = HttpContext.Request.Cookies[FormsAuthentication.FormsCookieName];
 
-            if (ticket != null)
+            if (authCookie != null)
             {
-                var oldTicket = FormsAuthentication.Decrypt(ticket.Value);
-                if (oldTicket != null)
+                var ticket = FormsAuthentication.Decrypt(authCookie.Value);
+                if (ticket != null)
                 {
                     // A ticket without user data falls back to its Name, so Username is set
                     // whenever a ticket decrypts.
-                    if (!string.IsNullOrEmpty(oldTicket.UserData))
+                    if (!string.IsNullOrEmpty(ticket.UserData))
                     {
-                        UserLoginData userLoginData = oldTicket.UserData.DeserializeFromJson<UserLoginData>();
+                        UserLoginData userLoginData = ticket.UserData.DeserializeFromJson<UserLoginData>();
                         // An empty Fullname falls back to the login name.
                         ViewBag.Username = string.IsNullOrEmpty(userLoginData.Fullname) ? 
                                             userLoginData.Login : userLoginData.Fullname;
                     }
                     else
                     {
-                        ViewBag.Username = oldTicket.Name;
+                        ViewBag.Username = ticket.Name;
                     }
                     
                 }
