@@ -53,8 +53,7 @@ namespace GaldaFen.Authentication
         public LoginStatus Login(string username, string password)
         {
             var service = new LoginWebService(Url);
-            var result = service.Login(username, password);
-            return result;
+            return service.Login(username, password);
         }
     }
 }

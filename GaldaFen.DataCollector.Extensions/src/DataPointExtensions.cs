@@ -100,10 +100,8 @@ namespace GaldaFen.DataCollector.Extensions
         public static Guid Pid(this DataPoint dp)
         {
 
-            object pidValue = dp["PID"];
-
             Guid guid;
-            if (!Guid.TryParse(Convert.ToString(pidValue), out guid))
+            if (!Guid.TryParse(Convert.ToString(dp["PID"]), out guid))
                 return Guid.Empty;
 
             return guid;
@@ -128,10 +126,8 @@ namespace GaldaFen.DataCollector.Extensions
         public static Guid ParentPid(this DataPoint dp)
         {
 
-            object parentPidValue = dp["PARENTPID"];
-
             Guid guid;
-            if (!Guid.TryParse(Convert.ToString(parentPidValue), out guid))
+            if (!Guid.TryParse(Convert.ToString(dp["PARENTPID"]), out guid))
                 return Guid.Empty;
 
             return guid;
@@ -154,10 +150,8 @@ namespace GaldaFen.DataCollector.Extensions
         public static Guid CubeId(this DataPoint dp)
         {
 
-            object cubeIdValue = dp["CUBEID"];
-
             Guid guid;
-            if (!Guid.TryParse(Convert.ToString(cubeIdValue), out guid))
+            if (!Guid.TryParse(Convert.ToString(dp["CUBEID"]), out guid))
                 return Guid.Empty;
 
             return guid;
@@ -395,8 +389,7 @@ namespace GaldaFen.DataCollector.Extensions
 
         public static string ParentPName(this DataPoint dp)
         {
-            var parentPName = Convert.ToString(dp["PARENTPNAME"]);
-            return parentPName;
+            return Convert.ToString(dp["PARENTPNAME"]);
         }
 
         public static DataPoint ParentPName(this DataPoint dp, string parentPName)
@@ -407,8 +400,7 @@ namespace GaldaFen.DataCollector.Extensions
 
         public static string ProductName(this DataPoint dp)
         {
-            var parentPName = Convert.ToString(dp["PNAME"]);
-            return parentPName;
+            return Convert.ToString(dp["PNAME"]);
         }
 
         public static DataPoint ProductName(this DataPoint dp, string productName)

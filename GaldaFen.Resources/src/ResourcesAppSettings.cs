@@ -35,17 +35,17 @@ namespace GaldaFen.Resources
         {
             // Returns null when the setting is absent; callers then decide minimization from the
             // development flag.
-            return settings.GetStringSetting("DraririxResourcesMinimized", (string)null);
+            return settings.GetStringSetting("DraririxResourcesMinimized", null);
         }
 
         public static string TemplateEngine(this AppSettings settings)
         {
-            return settings.GetStringSetting("TemplateEngine", (string)null);
+            return settings.GetStringSetting("TemplateEngine", null);
         }
 
         public static string CurrentCountry(this AppSettings settings)
         {
-            return settings.GetStringSetting("CurrentCountry", (string)null);
+            return settings.GetStringSetting("CurrentCountry", null);
         }
     }
 }

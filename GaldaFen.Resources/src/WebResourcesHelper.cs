@@ -86,8 +86,7 @@ namespace GaldaFen.Resources
             var fileInfo = new FileInfo("{0}{1}/{2}".F(HttpRuntime.AppDomainAppPath, folder, fileName));
             if (fileInfo.Exists)
             {
-                var hash = fileInfo.GetMD5();
-                return hash;
+                return fileInfo.GetMD5();
             }
             return string.Empty;
         }

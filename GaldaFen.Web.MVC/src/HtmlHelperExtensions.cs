@@ -44,21 +44,18 @@ namespace GaldaFen.Web.MVC
 
         public static HtmlString IncludeJS(this HtmlHelper helper, string fileName)
         {
-            string folder = WebResourcesHelper.ScriptsFolder;
-            return helper.HtmlString(fileName, WebResourcesHelper.ScriptBody, folder);
+            return helper.HtmlString(fileName, WebResourcesHelper.ScriptBody, WebResourcesHelper.ScriptsFolder);
         }
 
         public static HtmlString PageJS(this HtmlHelper helper, string fileName)
         {
             // Page scripts live in a "Pages" subfolder of the libraries folder.
-            string folder = WebResourcesHelper.LibsFolder + "/Pages";
-            return helper.HtmlString(fileName, WebResourcesHelper.ScriptBody, folder);
+            return helper.HtmlString(fileName, WebResourcesHelper.ScriptBody, WebResourcesHelper.LibsFolder + "/Pages");
         }
 
         public static HtmlString IncludeLib(this HtmlHelper helper, string fileName)
         {
-            string folder = WebResourcesHelper.LibsFolder;
-            return helper.HtmlString(fileName, WebResourcesHelper.ScriptBody, folder);
+            return helper.HtmlString(fileName, WebResourcesHelper.ScriptBody, WebResourcesHelper.LibsFolder);
         }
 
         public static HtmlString IncludeCss(this HtmlHelper helper, string fileName)

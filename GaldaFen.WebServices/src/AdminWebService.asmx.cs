@@ -33,9 +33,7 @@ namespace GaldaFen.WebServices
                 var paras = parameters.ToDictionary(e => e.Key, e => (object)e.Value);
                 var req = CreateRequest(method, paras);
 
-                var ret = ParseResponse<Object>(req) ?? new { Result = false, Message = "Error" };
-
-                return ret;
+                return ParseResponse<Object>(req) ?? new { Result = false, Message = "Error" };
             }
             catch (Exception e)
             {
@@ -52,9 +50,7 @@ namespace GaldaFen.WebServices
             var paras = parameters.ToDictionary(e => e.Key, e => (object)e.Value);
             var req = CreateRequest(method, paras);
 
-            var ret = ParseResponse<T>(req);
-
-            return ret;
+            return ParseResponse<T>(req);
         }
 
         public AjaxListResult<SelectOption> Lookup(String method, String text, Dictionary<string, string> paras)
