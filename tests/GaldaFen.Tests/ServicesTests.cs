@@ -19,7 +19,7 @@ using Xunit;
 namespace GaldaFen.Tests
 {
     /// <summary>
-    /// The jobs that call a service, against the stand-in services.
+    /// The parts that call a service, against the stand-in services.
     /// </summary>
     public class ServicesTests
     {
